@@ -20,14 +20,17 @@ namespace unmanaged4dups
 		/// </summary>
 		static FTDuplicatesManager _manager = new FTDuplicatesManager();
 
+		static UnmanagedExports()
+		{
+			Trace.AutoFlush = true;
+			Trace.Listeners.Add(new TextWriterTraceListener(System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), @"bravebex\sync2\unmanaged4dups.log")));
+		}
+
+		[DllExport("Logon")]
 		static void Logon([MarshalAs(UnmanagedType.BStr)] string appName, [MarshalAs(UnmanagedType.BStr)] string logPath,
 			[MarshalAs(UnmanagedType.IUnknown)] object hiddenFolder, bool saveDebugInfo, [MarshalAs(UnmanagedType.BStr)] string backupFolder,
 			[MarshalAs(UnmanagedType.BStr)] string conflictsFolder, [MarshalAs(UnmanagedType.BStr)] string duplicatesFolder)
 		{
-			// Adds a trace listener on every call, so calling this more than once writes each
-			// later line to the log repeatedly.
-			Trace.AutoFlush = true;
-			Trace.Listeners.Add(new TextWriterTraceListener(System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), @"bravebex\sync2\unmanaged4dups.log")));
 			Trace.WriteLine("Logon called by " + appName);
 			try
 			{
@@ -43,6 +46,7 @@ namespace unmanaged4dups
 			}
 		}
 
+		[DllExport("Merge")]
 		static short Merge([MarshalAs(UnmanagedType.IUnknown)] object receivedItem, [MarshalAs(UnmanagedType.IUnknown)] object existingItem, [MarshalAs(UnmanagedType.BStr)] string sIdentificator)
 		{
 			Trace.WriteLine("Merging items");
@@ -63,6 +67,7 @@ namespace unmanaged4dups
 			}
 		}
 
+		[DllExport("FindDuplicates")]
 		static short FindDuplicates([MarshalAs(UnmanagedType.IUnknown)] object receivedItem, out Array aFoundRDOItems, [MarshalAs(UnmanagedType.BStr)] string folderID,
 			[MarshalAs(UnmanagedType.BStr)] string storeID, [MarshalAs(UnmanagedType.BStr)] string sIdentificator)
 		{
@@ -84,6 +89,7 @@ namespace unmanaged4dups
 			}
 		}
 
+		[DllExport("ProceedDuplicates")]
 		static short ProceedDuplicates([MarshalAs(UnmanagedType.IUnknown)] object receivedItem, object[] aItemsOnPC,
 			[MarshalAs(UnmanagedType.BStr)] string sIdentificator)
 		{
