@@ -31,9 +31,9 @@ namespace example
 		{
 			RDOFolder hidden = MakeStore(out RDOFolder inbox);
 			RDOMail received = inbox.Items[0];
-			Call("Logon", "example", "example.log", hidden, true, "Backup", "Conflicts", "Duplicates");
+			Console.WriteLine("Logon: " + Call("Logon", "example", "example.log", hidden, true, "Backup", "Conflicts", "Duplicates"));
 			var args = new object[] { received, null, inbox.EntryID, inbox.StoreID, "1" };
-			Console.WriteLine("Logon: done\nFindDuplicates: " + Call("FindDuplicates", args));
+			Console.WriteLine("FindDuplicates: " + Call("FindDuplicates", args));
 			Console.WriteLine("ProceedDuplicates: " + Call("ProceedDuplicates", received, args[1], "2"));
 			Console.WriteLine("Merge: " + Call("Merge", received, inbox.Items[0], "3"));
 			foreach (RDOFolder folder in hidden.Folders)

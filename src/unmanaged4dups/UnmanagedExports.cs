@@ -27,7 +27,7 @@ namespace unmanaged4dups
 		}
 
 		[DllExport("Logon")]
-		static void Logon([MarshalAs(UnmanagedType.BStr)] string appName, [MarshalAs(UnmanagedType.BStr)] string logPath,
+		static short Logon([MarshalAs(UnmanagedType.BStr)] string appName, [MarshalAs(UnmanagedType.BStr)] string logPath,
 			[MarshalAs(UnmanagedType.IUnknown)] object hiddenFolder, bool saveDebugInfo, [MarshalAs(UnmanagedType.BStr)] string backupFolder,
 			[MarshalAs(UnmanagedType.BStr)] string conflictsFolder, [MarshalAs(UnmanagedType.BStr)] string duplicatesFolder)
 		{
@@ -38,11 +38,13 @@ namespace unmanaged4dups
 				lock (_manager)
 				{
 					_manager.LogOn(appName, logPath, hiddenFolder, saveDebugInfo, new FTLocalization { ConflictsFolderName = conflictsFolder, BackupFolderName =  backupFolder, DuplicateIssuesName =  duplicatesFolder});
+					return 0;
 				}
 			}
 			catch (Exception e)
 			{
 				Trace.WriteLine("Error while logging on " + e.ToString());
+				return -100;
 			}
 		}
 
