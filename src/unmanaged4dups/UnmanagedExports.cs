@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Runtime.InteropServices;
 using JaldaRel.Synchronization.DuplicateManagement;
-using global::unmanaged4dups;
 using RGiesecke.DllExport;
 using Redemption;
 
@@ -23,7 +22,7 @@ namespace unmanaged4dups
 		static UnmanagedExports()
 		{
 			Trace.AutoFlush = true;
-			Trace.Listeners.Add(new TextWriterTraceListener(System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), @"bravebex\sync2\unmanaged4dups.log")));
+			Trace.Listeners.Add(new TextWriterTraceListener(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), @"bravebex\sync2\unmanaged4dups.log")));
 		}
 
 		[DllExport("Logon")]
